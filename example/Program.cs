@@ -53,9 +53,13 @@ var parameters = new Dictionary<string, Dictionary<string, Dictionary<string, Re
 {
     { "BIMBook Code", new Dictionary<string, Dictionary<string, RevitParameter>> { { "D1", width2BIMBook }, { "W1", width2BIMBook } } },
 };
-var processed = ProcessedObjects.Process(version, byName, parameters);
-foreach (ProcessedObject o in (List<ProcessedObject>)processed["ProcessedObjects"])
-    Console.WriteLine($"ProcessedObject {o.UniqueId}: knots {string.Join(", ", o.ProcessedKnots.Select(k => k.Knot.Ingredient.IndexedRecipeCode))}");
-foreach (ProcessedParameter p in (List<ProcessedParameter>)processed["ProcessedParameters"])
-    Console.WriteLine($"ProcessedParameter {p.RevitParameter.ParameterSet}.{p.RevitParameter.Name} of {p.ProcessedObject.UniqueId}: {p.Value} {p.Unit}");
-Console.WriteLine($"processed knots stored in the version: {version.ProcessedKnots.Count}");
+void Print(string node, Dictionary<string, object> processed)
+{
+    foreach (ProcessedObject o in (List<ProcessedObject>)processed["ProcessedObjects"])
+        Console.WriteLine($"{node} ProcessedObject {o.UniqueId}: knots {string.Join(", ", o.ProcessedKnots.Select(k => k.Knot.Ingredient.IndexedRecipeCode))}");
+    foreach (ProcessedParameter p in (List<ProcessedParameter>)processed["ProcessedParameters"])
+        Console.WriteLine($"{node} ProcessedParameter {p.RevitParameter.ParameterSet}.{p.RevitParameter.Name} of {p.ProcessedObject.UniqueId}: {p.Value} {p.Unit}");
+    Console.WriteLine($"{node}: processed knots stored in the version: {version.ProcessedKnots.Count}");
+}
+Print("Process", ProcessedObjects.Process(version, byName, parameters));
+Print("UpdateProcessedObjects", ProcessedObjects.UpdateProcessedObjects(version, byName, parameters));

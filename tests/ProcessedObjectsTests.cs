@@ -73,5 +73,21 @@ namespace BIMBookRevitUtilities.Tests
             Assert.Equal(2, stored.Count);
             Assert.Equal(stored, version.ProcessedKnots);
         }
+
+        [Fact]
+        public void UpdateProcessedObjects_GivesObjectsAndParametersWithoutStoringKnots()
+        {
+            var model = new Model();
+            var door = model.Instance(true, new Parameter(Model.Code, "D1"), new Parameter(new Definition("Mark", ParameterType.Text), "M-7"));
+            var version = Version();
+
+            var result = ProcessedObjects.UpdateProcessedObjects(version, InView(door, model.Instance("W1")), Parameters("Mark"));
+
+            var processedObject = Assert.Single((List<ProcessedObject>)result["ProcessedObjects"]);
+            Assert.Equal(door.UniqueId, processedObject.UniqueId);
+            Assert.Equal(new[] { "1.1", "1.2" }, processedObject.ProcessedKnots.Select(k => k.Knot.Ingredient.IndexedRecipeCode));
+            Assert.Equal("M-7", Assert.Single((List<ProcessedParameter>)result["ProcessedParameters"]).Value);
+            Assert.Empty(version.ProcessedKnots);
+        }
     }
 }

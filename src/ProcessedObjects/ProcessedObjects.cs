@@ -87,59 +87,67 @@ namespace BIMBookRevitUtilities
                         }
                         foreach (FamilyInstance element in revitObjects)
                         {
-                            var ProcObject = ProcessedObject.ByProcessedKnot(lstProcessedKnots, element.UniqueId);
-                            POut.Add(ProcObject);
-                            foreach (KeyValuePair<string, RevitParameter> rp in param2val.Value)
-                            {
-                                var paramKollection = element.GetParameters(rp.Key);
-                                if (paramKollection.Count == 0) continue;
-                                var paramFound = paramKollection[0];
-                                if (paramFound != null)
-                                {
-                                    if (paramFound.HasValue)
-                                    {
-                                        string value = "";
-                                        string unit = "";
-                                        switch (paramFound.Definition.ParameterType)
-                                        {
-                                            case ParameterType.Text:
-                                                {
-                                                    value = paramFound.AsString();
-                                                    break;
-                                                }
-                                            case ParameterType.Integer:
-                                            case ParameterType.URL:
-                                            case ParameterType.Material:
-                                            case ParameterType.YesNo:
-                                            case ParameterType.NumberOfPoles:
-                                            case ParameterType.FixtureUnit:
-                                            case ParameterType.FamilyType:
-                                            case ParameterType.Image:
-                                                {
-
-                                                    value = paramFound.AsValueString();
-                                                    break;
-                                                }
-                                            default:
-                                                unit = ConvertDUTUnit.From(paramFound.DisplayUnitType);
-                                                double d = UnitUtils.ConvertFromInternalUnits(paramFound.AsDouble(), paramFound.DisplayUnitType);
-                                                value = d.ToString();
-                                                break;
-
-                                        }
-                                        if (value != null)
-                                        {
-                                            var processedParam = ProcessedParameter.ByRevitParam(ProcObject, rp.Value, value, unit);
-                                            ParamOut.Add(processedParam);
-                                        }
-                                    }
-                                }
-                            }
+                            ProcessElement(element, lstProcessedKnots, param2val, POut, ParamOut);
                         }
                     }
                 }
             }
             return new Dictionary<string, object>() { { "ProcessedObjects", POut }, { "ProcessedParameters", ParamOut } };
+        }
+
+        /// <summary>
+        /// Adds the processed object of one element, and the processed parameters read off it, to the outputs
+        /// </summary>
+        private static void ProcessElement(FamilyInstance element, List<ProcessedKnot> lstProcessedKnots, KeyValuePair<string, Dictionary<string, RevitParameter>> param2val, List<ProcessedObject> POut, List<ProcessedParameter> ParamOut)
+        {
+            var ProcObject = ProcessedObject.ByProcessedKnot(lstProcessedKnots, element.UniqueId);
+            POut.Add(ProcObject);
+            foreach (KeyValuePair<string, RevitParameter> rp in param2val.Value)
+            {
+                var paramKollection = element.GetParameters(rp.Key);
+                if (paramKollection.Count == 0) continue;
+                var paramFound = paramKollection[0];
+                if (paramFound != null)
+                {
+                    if (paramFound.HasValue)
+                    {
+                        string value = "";
+                        string unit = "";
+                        switch (paramFound.Definition.ParameterType)
+                        {
+                            case ParameterType.Text:
+                                {
+                                    value = paramFound.AsString();
+                                    break;
+                                }
+                            case ParameterType.Integer:
+                            case ParameterType.URL:
+                            case ParameterType.Material:
+                            case ParameterType.YesNo:
+                            case ParameterType.NumberOfPoles:
+                            case ParameterType.FixtureUnit:
+                            case ParameterType.FamilyType:
+                            case ParameterType.Image:
+                                {
+
+                                    value = paramFound.AsValueString();
+                                    break;
+                                }
+                            default:
+                                unit = ConvertDUTUnit.From(paramFound.DisplayUnitType);
+                                double d = UnitUtils.ConvertFromInternalUnits(paramFound.AsDouble(), paramFound.DisplayUnitType);
+                                value = d.ToString();
+                                break;
+
+                        }
+                        if (value != null)
+                        {
+                            var processedParam = ProcessedParameter.ByRevitParam(ProcObject, rp.Value, value, unit);
+                            ParamOut.Add(processedParam);
+                        }
+                    }
+                }
+            }
         }
 
         /// <summary>
@@ -207,7 +215,7 @@ namespace BIMBookRevitUtilities
                         }
                         foreach (FamilyInstance element in revitObjects)
                         {
-                            
+                            ProcessElement(element, lstProcessedKnotsIn, param2val, POut, ParamOut);
                         }
                     }
                 }
