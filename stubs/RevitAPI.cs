@@ -131,6 +131,7 @@ namespace Autodesk.Revit.DB
         FamilyType,
         Image,
         Length,
+        Area,
     }
 
     /// <summary>

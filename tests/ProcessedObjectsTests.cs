@@ -46,17 +46,18 @@ namespace BIMBookRevitUtilities.Tests
         }
 
         [Fact]
-        public void Process_ReadsTextAndIntegerValuesAndSkipsParametersTheElementLacks()
+        public void Process_ReadsTextIntegerAndAreaValuesAndSkipsParametersTheElementLacks()
         {
             var model = new Model();
             var door = model.Instance(true, new Parameter(Model.Code, "D1"),
                 new Parameter(new Definition("Mark", ParameterType.Text), "M-7"),
-                new Parameter(new Definition("Count", ParameterType.Integer), 3));
+                new Parameter(new Definition("Count", ParameterType.Integer), 3),
+                new Parameter(new Definition("Area", ParameterType.Area), 100, DisplayUnitType.DUT_SQUARE_MILLIMETERS));
 
-            var result = ProcessedObjects.Process(Version(), InView(door), Parameters("Mark", "Count", "Width"));
+            var result = ProcessedObjects.Process(Version(), InView(door), Parameters("Mark", "Count", "Width", "Area"));
 
             var parameters = (List<ProcessedParameter>)result["ProcessedParameters"];
-            Assert.Equal(new[] { ("M-7", ""), ("3", "") }, parameters.Select(p => (p.Value, p.Unit)));
+            Assert.Equal(new[] { ("M-7", ""), ("3", ""), ("9290304", "mm2") }, parameters.Select(p => (p.Value, p.Unit)));
         }
 
         [Fact]

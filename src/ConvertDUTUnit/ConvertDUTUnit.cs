@@ -56,13 +56,13 @@ namespace BIMBookRevitUtilities
                 case DisplayUnitType.DUT_SQUARE_INCHES:
                     return ("imp");
                 case DisplayUnitType.DUT_SQUARE_CENTIMETERS:
-                    return ("imp");
+                    return ("cm2");
                 case DisplayUnitType.DUT_SQUARE_MILLIMETERS:
-                    return ("002");
+                    return ("mm2");
                 case DisplayUnitType.DUT_CUBIC_INCHES:
                     return ("imp");
                 case DisplayUnitType.DUT_CUBIC_CENTIMETERS:
-                    return ("imp");
+                    return ("cm3");
                 case DisplayUnitType.DUT_CUBIC_MILLIMETERS:
                     return ("mm3");
                 case DisplayUnitType.DUT_LITERS:
