@@ -45,7 +45,6 @@ namespace BIMBookRevitUtilities
         [MultiReturn(new[] { "ProcessedObjects", "ProcessedParameters" })]
         public static Dictionary<string, object> Process(ModelVersion Version, Dictionary<string, List<FamilyInstance>> FamilyInstances, Dictionary<string, Dictionary<string, Dictionary<string, RevitParameter>>> Parameters)
         {
-            var ret = new Dictionary<string, object>();
             var POut = new List<ProcessedObject>();
             var ParamOut = new List<ProcessedParameter>();
             //Iterate over all Parameters
@@ -104,9 +103,9 @@ namespace BIMBookRevitUtilities
             POut.Add(ProcObject);
             foreach (KeyValuePair<string, RevitParameter> rp in param2val.Value)
             {
-                var paramKollection = element.GetParameters(rp.Key);
-                if (paramKollection.Count == 0) continue;
-                var paramFound = paramKollection[0];
+                var paramCollection = element.GetParameters(rp.Key);
+                if (paramCollection.Count == 0) continue;
+                var paramFound = paramCollection[0];
                 if (paramFound != null)
                 {
                     if (paramFound.HasValue)
@@ -160,7 +159,6 @@ namespace BIMBookRevitUtilities
         /// <returns></returns>
         public static Dictionary<string, object> UpdateProcessedObjects(ModelVersion Version, Dictionary<string, List<FamilyInstance>> FamilyInstances, Dictionary<string, Dictionary<string, Dictionary<string, RevitParameter>>> Parameters)
         {
-            var ret = new Dictionary<string, object>();
             var POut = new List<ProcessedObject>();
             var ParamOut = new List<ProcessedParameter>();
             //Iterate over all Parameters
