@@ -36,16 +36,16 @@ namespace BIMBookRevitUtilities
         {
             if (_nest == null) _nest = new List<NestedFamily>();
 
-            var nth = new NestedFamily(Child);
-            _nest.Add(nth);
+            var nestedChild = new NestedFamily(Child);
+            _nest.Add(nestedChild);
             if (Child.GetSubComponentIds().Count > 0)
             {
                 foreach (ElementId id in Child.GetSubComponentIds())
                 {
-                    Element q = RevitDoc.GetElement(id);
-                    if (q.GetType() == typeof(Autodesk.Revit.DB.FamilyInstance))
+                    Element subComponent = RevitDoc.GetElement(id);
+                    if (subComponent.GetType() == typeof(Autodesk.Revit.DB.FamilyInstance))
                     {
-                        nth.Add(RevitDoc,(FamilyInstance)q);
+                        nestedChild.Add(RevitDoc,(FamilyInstance)subComponent);
                     }
                 }
             }

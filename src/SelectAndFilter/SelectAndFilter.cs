@@ -45,10 +45,10 @@ namespace BIMBookRevitUtilities
                         {
                             foreach (ElementId id in elem.GetSubComponentIds())
                             {
-                                Element q = _doc.GetElement(id);
-                                if (q.GetType() == typeof(Autodesk.Revit.DB.FamilyInstance))
+                                Element subComponent = _doc.GetElement(id);
+                                if (subComponent.GetType() == typeof(Autodesk.Revit.DB.FamilyInstance))
                                 {
-                                    Family.Add(_doc,(FamilyInstance)q);
+                                    Family.Add(_doc,(FamilyInstance)subComponent);
                                 }
                             }
                         }
@@ -75,15 +75,15 @@ namespace BIMBookRevitUtilities
             {
                 FilteredElementCollector fc = new FilteredElementCollector(_doc, _doc.ActiveView.Id).OfClass(typeof(FamilyInstance));
                 var _list = fc.Where(n => (n.GetParameters(_paramName)) != null).Cast<FamilyInstance>().ToList();
-                var _matchedNestedFamilies = new List<FamilyInstance>();
-                _retList.Add(_paramName, _matchedNestedFamilies);
+                var _matchedFamilyInstances = new List<FamilyInstance>();
+                _retList.Add(_paramName, _matchedFamilyInstances);
                 foreach (FamilyInstance elem in _list)
                 {
                     if (elem.GetParameters(_paramName).Count > 0)
                     {
                         string prm = elem.GetParameters(_paramName)[0].AsString();
                         if (prm == null || prm == "") prm = elem.GetParameters(_paramName)[0].AsValueString();
-                        if (prm != null && prm != "") _matchedNestedFamilies.Add(elem);
+                        if (prm != null && prm != "") _matchedFamilyInstances.Add(elem);
                     }
                 }
             }
