@@ -43,7 +43,7 @@ namespace BIMBookRevitUtilities
                 foreach (ElementId id in Child.GetSubComponentIds())
                 {
                     Element subComponent = RevitDoc.GetElement(id);
-                    if (subComponent.GetType() == typeof(Autodesk.Revit.DB.FamilyInstance))
+                    if (subComponent.GetType() == typeof(FamilyInstance))
                     {
                         nestedChild.Add(RevitDoc,(FamilyInstance)subComponent);
                     }

@@ -46,7 +46,7 @@ namespace BIMBookRevitUtilities
                             foreach (ElementId id in elem.GetSubComponentIds())
                             {
                                 Element subComponent = _doc.GetElement(id);
-                                if (subComponent.GetType() == typeof(Autodesk.Revit.DB.FamilyInstance))
+                                if (subComponent.GetType() == typeof(FamilyInstance))
                                 {
                                     Family.Add(_doc,(FamilyInstance)subComponent);
                                 }
